@@ -45,9 +45,9 @@ public class LevelScroller : MonoBehaviour
     public void RightMove()
     {
 
-        // Lets CurrentIndex reach -1. Every page is still re-tweened, even when the index did not
+        // Stops CurrentIndex at 0. Every page is still re-tweened, even when the index did not
         // change.
-        if (CurrentIndex >= 0)
+        if (CurrentIndex > 0)
         {
             CurrentIndex--;
             Debug.Log("Right = " + CurrentIndex);

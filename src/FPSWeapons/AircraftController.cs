@@ -39,6 +39,7 @@ namespace FPSWeapons
         Vector3 targetPosition;
         Quaternion targetRotation;
 
+        [SerializeField]
         GameObject bombPrefab;
 
         [Header("Soldiers")]

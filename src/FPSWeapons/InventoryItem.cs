@@ -106,7 +106,9 @@ namespace FPSWeapons
 
         public void AddAmmoClip()
         {
-
+            GameController.Instance.playerController.AddAmmo(itemDetail.ammount);
+            itemDetail.ammount = 0;
+            GameController.Instance.inventory.PlayAnimation();
         }
         public void ApplyArmourShield()
         {

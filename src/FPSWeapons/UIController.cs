@@ -65,6 +65,7 @@ namespace FPSWeapons
         private Text killCountText;
 
         // Shield
+        [SerializeField]
         private Text shieldTime;
         private float maxShieldTime;
         private float currentTime;

@@ -1,0 +1,10 @@
+namespace FPSWeapons
+{
+    public enum PoolObjectType
+    {
+        Enemy,
+        SpecialEnemy,
+        Helicopter,
+        PickUp,
+    }
+}
