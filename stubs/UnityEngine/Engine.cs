@@ -19,7 +19,7 @@ namespace UnityEngine
         static readonly Dictionary<(Type, string, bool), MethodInfo> methods = new Dictionary<(Type, string, bool), MethodInfo>();
         const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         // Above 0 while a scene or a copy is being built: Awake and OnEnable wait until it is whole.
-        static int building;
+        internal static int building;
         internal static int pendingScene = -1;
 
         public static void RegisterScene(int index, Action builder) => scenes[index] = builder;

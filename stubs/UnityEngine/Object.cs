@@ -104,7 +104,7 @@ namespace UnityEngine
             Component c = (Component)Activator.CreateInstance(type, true);
             Engine.InitSerialized(c);
             Attach(c);
-            if (activeInHierarchy && c is MonoBehaviour m)
+            if (Engine.building == 0 && activeInHierarchy && c is MonoBehaviour m)
                 Engine.Wake(m);
             return c;
         }

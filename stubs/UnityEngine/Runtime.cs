@@ -174,7 +174,9 @@ namespace UnityEngine
         }
 
         public bool isDone => download.IsCompleted;
-        public override bool keepWaiting => !isDone;
+        // A simulated frame runs far faster than real time; while the download is pending, each
+        // frame lasts at least its real length.
+        public override bool keepWaiting => !((IAsyncResult)download).AsyncWaitHandle.WaitOne((int)(Engine.FrameStep * 1000));
         public byte[] bytes => download.IsCompletedSuccessfully ? download.Result : new byte[0];
         public string text => System.Text.Encoding.UTF8.GetString(bytes);
 
