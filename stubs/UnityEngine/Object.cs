@@ -20,19 +20,8 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) => !(a == b);
         public override string ToString() => name;
 
-        public static void Destroy(Object obj)
-        {
-            if (obj is GameObject go)
-                Engine.Destroy(go);
-            else if (obj is Component c && c)
-            {
-                if (c is MonoBehaviour m && m.isActiveAndEnabled)
-                    Engine.Send(m, "OnDisable");
-                Engine.StopCoroutines(c);
-                c.destroyed = true;
-                c.gameObject.components.Remove(c);
-            }
-        }
+        /// <summary>The game destroys only whole objects.</summary>
+        public static void Destroy(Object obj) => Engine.Destroy((GameObject)obj);
 
         public static void DontDestroyOnLoad(Object obj)
         {
@@ -42,21 +31,10 @@ namespace UnityEngine
             t.gameObject.keepOnLoad = true;
         }
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            GameObject copy = Engine.Clone(GameObjectOf(original), null, t => { t.position = position; t.rotation = rotation; });
-            return Pick(copy, original);
-        }
+        public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation) =>
+            Engine.Clone(original, null, t => { t.position = position; t.rotation = rotation; });
 
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            GameObject copy = Engine.Clone(GameObjectOf(original), parent, null);
-            return Pick(copy, original);
-        }
-
-        static GameObject GameObjectOf(Object o) => o as GameObject ?? ((Component)o).gameObject;
-        static T Pick<T>(GameObject copy, T original) where T : Object =>
-            original is GameObject ? (T)(Object)copy : (T)(Object)copy.components.First(c => c.GetType() == original.GetType());
+        public static GameObject Instantiate(GameObject original, Transform parent) => Engine.Clone(original, parent, null);
 
         /// <summary>Components of active objects only, as Unity finds them.</summary>
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
@@ -266,7 +244,6 @@ namespace UnityEngine
         public void Translate(Vector3 translation) => position += rotation * translation;
         public void Rotate(Vector3 eulers) => localRot = localRot * Quaternion.Euler(eulers);
         public void LookAt(Vector3 worldPosition) => rotation = Quaternion.LookRotation(worldPosition - position);
-        public void LookAt(Transform target) => LookAt(target.position);
     }
 
     public class RectTransform : Transform
