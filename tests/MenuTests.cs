@@ -157,7 +157,8 @@ public class MenuTests
         using HttpListener server = new HttpListener();
         server.Prefixes.Add(url);
         server.Start();
-        Task.Run(() =>
+        // Its own thread: GetContext blocks, and the pool threads must stay free for the requests.
+        Task.Factory.StartNew(() =>
         {
             while (server.IsListening)
             {
@@ -166,12 +167,13 @@ public class MenuTests
                 context.Response.OutputStream.Write(body);
                 context.Response.Close();
             }
-        });
+        }, TaskCreationOptions.LongRunning);
         Environment.SetEnvironmentVariable("MORE_GAMES_URL", url + "feed.xml");
         try
         {
             Start();
-            Do("wait 1");
+            // A cold machine may take seconds for the first request; frames only wait while it is pending.
+            Do("wait 10");
             Assert.Contains("Not Found", Log.ToString());
             Assert.Equal(new[] { "One", "Two" }, Get<ReadData>("MoreGames").Title);
             Assert.Equal(40, Get<Image>("MoreGame0").overrideSprite.rect.width);
