@@ -17,9 +17,7 @@ namespace UnityEngine
         {
             get
             {
-                Vector3 s = transform.localScale;
-                for (Transform t = transform.parent; t; t = t.parent)
-                    s = Vector3.Scale(s, t.localScale);
+                Vector3 s = transform.lossyScale;
                 Vector3 scaled = Vector3.Scale(Size(), s);
                 return new Bounds(transform.position + transform.rotation * Vector3.Scale(center, s),
                     new Vector3(System.Math.Abs(scaled.x), System.Math.Abs(scaled.y), System.Math.Abs(scaled.z)));
