@@ -57,6 +57,7 @@ public static class Program
                     else
                         Named(a[1]).SendMessage(a[2]);
                     break;
+                case "slide": Named(a[1]).GetComponent<Slider>().value = Number(a[2]); break;
                 case "wait": Engine.Run(Number(a[1])); break;
                 case "state": Console.WriteLine(State(Named(a[1]))); break;
                 case "show":
@@ -67,7 +68,7 @@ public static class Program
                 default: Console.WriteLine("Unknown command: " + a[0]); return;
             }
             // A command that acts lasts a frame, as a tap does.
-            if (a[0] is "click" or "press" or "move" or "look" or "send")
+            if (a[0] is "click" or "press" or "slide" or "move" or "look" or "send")
                 Engine.Frame();
         }
         catch (Exception e)
@@ -112,6 +113,10 @@ public static class Program
         }
         if (g.GetComponent<Slider>() is Slider slider)
             state += ", value " + slider.value.ToString(CultureInfo.InvariantCulture);
+        if (g.GetComponent<Camera>() is Camera camera)
+            state += ", field of view " + camera.fieldOfView.ToString(CultureInfo.InvariantCulture);
+        foreach (AudioSource source in g.GetComponents<AudioSource>())
+            state += ", audio volume " + source.volume.ToString(CultureInfo.InvariantCulture) + ", last clip " + (source.played.LastOrDefault()?.name ?? "none");
         return state;
     }
 }

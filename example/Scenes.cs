@@ -386,7 +386,7 @@ public static class Scenes
         {
             InventoryItem item = Hidden(Obj(type + "Item", panel.transform)).AddComponent<InventoryItem>();
             item.itemDetail.type = type;
-            item.itemDetail.titleText = Label("Title", item.transform);
+            item.itemDetail.titleText = Label("Title", item.transform, type.ToString());
             Press(type + "Button", item.transform, type == InventoryType.Health ? item.AddPlayerHealth
                 : type == InventoryType.Shield ? item.ApplyArmourShield : type == InventoryType.Ammo ? item.AddAmmoClip : (UnityAction)item.ChangeWeapon);
             inventory.items.Add(item);
