@@ -53,6 +53,10 @@ public class GameTests
         Assert.True(Active("PickWeaponIcon"));
         Assert.Equal("00 / 00", Text("KillCountText"));
         Assert.True(Obj("MiniMap").transform.position == Obj("Player").transform.position + new Vector3(0, 30, 0));
+        // An enemy killed while no enemy mission runs skips no mission.
+        PoolingManager.Instance.getPoolPrefab(PoolObjectType.Enemy, new Vector3(0, 1, 8), Quaternion.identity).SetActive(true);
+        Do("send Enemy(Clone) OnHit 100", "wait 1.6");
+        Assert.Equal("Pick Weapon", PopUp);
     }
 
     [Fact]
@@ -206,11 +210,15 @@ public class GameTests
     public void Grenade_HurtsEveryEnemyWithinItsRadius_AfterItsFuse()
     {
         Mission(3);
+        Object.Instantiate(Obj("EnemyMarker2"), Game.currentMissionHandler.transform);
         LandAndStartTheWave();
         Do("click UIController.OnGrenadeButton true", "wait 1.5");
         Assert.Equal(2, Alive<Enemy>());
         Do("wait 0.6");
         Assert.Equal("02 / 03", Text("KillCountText"));
+        // With a fourth marker free, two kills in one frame still leave room for one enemy only.
+        Do("wait 0.2");
+        Assert.Equal(1, Alive<Enemy>());
     }
 
     [Fact]

@@ -134,7 +134,9 @@ namespace FPSWeapons
         }
         public void EnemyKilled()
         {
-            // Every kill lowers the alive count, even when no enemy mission is running.
+            // A kill while no enemy mission runs (kill target zero) counts toward nothing.
+            if (maxEnemies == 0)
+                return;
             alertEnemies--;
             killedEnemies++;
             totalKilledEnemies++;
@@ -403,7 +405,7 @@ namespace FPSWeapons
                         playerDistance = Vector3.Distance(playerTrans.position, refObjects.enemyShadow[i].transform.position);
                         if (playerDistance <= refObjects.maxPlayerDistance)
                         {
-                            if (alertEnemies < refObjects.maxWaveEnemies)
+                            if (alertEnemies < refObjects.maxWaveEnemies && (alertEnemies + killedEnemies) < refObjects.maxEnemies)
                             {
                                 // Hiding the marker keeps it from spawning twice; the else branch
                                 // shows all markers again for later waves.
