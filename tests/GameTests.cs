@@ -180,6 +180,16 @@ public class GameTests
     }
 
     [Fact]
+    public void Helicopter_CommandosLandEvenWhenOneFrameStepsPastTheGroundProbe()
+    {
+        Mission(2);
+        foreach (GameObject commando in PoolingManager.Instance.pools.Find(p => p.type == PoolObjectType.SpecialEnemy).objects)
+            commando.GetComponent<SpecialEnemy>().metaData.fallingSpeed = 20;
+        Do("wait 1.6", "press YesButton", "wait 12");
+        Assert.All(Object.FindObjectsOfType<SpecialEnemy>(), commando => Assert.True(commando.GetComponent<UltimateAI>().enabled && commando.transform.position.y > -1));
+    }
+
+    [Fact]
     public void PlayerControls_Reload_Aim_Crouch_Jump_AndNextWeapon()
     {
         Mission(1);

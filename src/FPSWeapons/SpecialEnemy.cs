@@ -60,11 +60,11 @@ namespace FPSWeapons
 
                 case CommandoState.Fall:
                     {
-                        transform.Translate(Vector3.down * Time.deltaTime * metaData.fallingSpeed);
                         ray = new Ray(transform.position, -transform.up);
-                        // Probes only 0.5 units below the feet. At a high fallingSpeed and a low
-                        // frame rate one frame's step can pass that band, and the fall carries on.
-                        if (Physics.Raycast(ray, out hit, 0.5f, metaData.hitMask))
+                        transform.Translate(Vector3.down * Time.deltaTime * metaData.fallingSpeed);
+                        // Probes from where this frame's step began to 0.5 units below where it
+                        // ends, so a long step cannot pass the ground.
+                        if (Physics.Raycast(ray, out hit, 0.5f + Time.deltaTime * metaData.fallingSpeed, metaData.hitMask))
                         {
                             if (hit.collider)
                             {
