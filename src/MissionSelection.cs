@@ -101,9 +101,9 @@ public class MissionSelection : MonoBehaviour {
         missionPopUp.PopUp.transform.position=Vector3.Lerp(missionPopUp.startPosition, missionPopUp.endPosition, lerpTime);
         missionPopUp.PopUp.transform.localScale = Vector3.Lerp(missionPopUp.startScale, Vector3.one, lerpTime);
         yield return null;
-        // The coroutine restarts itself each frame until the position equals endPosition, which
-        // holds once lerpTime reaches 1 since Lerp clamps.
-        if (missionPopUp.PopUp.transform.position.Equals(missionPopUp.endPosition))
+        // The coroutine restarts itself each frame until lerpTime reaches 1, where Lerp clamps at
+        // endPosition.
+        if (lerpTime >= 1)
         {
             StopCoroutine("_PlayPopUpAnimation");
         }

@@ -63,7 +63,8 @@ public class GameTests
     public void PickMissions_PutThePickUpAtAMarker_AndPickItByWalkingOrTapping()
     {
         Mission(1);
-        Do("wait 1.6", "press YesButton");
+        // An icon target whose float difference from the screen centre rounds.
+        Do("move InventoryStart 0.3 -300 0", "wait 1.6", "press YesButton");
         Assert.True(Obj("PickUp(Clone)").transform.position == new Vector3(0, 0.5f, 5));
         Assert.True(Active("SniperRifleModel"));
         Assert.False(Active("SniperRifleMarker"));
@@ -71,6 +72,7 @@ public class GameTests
         Assert.True(Active("SniperRifleItem"));
         Assert.Equal("SniperRifleIcon", Icon);
         Do("wait 1.6");
+        Assert.Equal("PistolIcon", Icon);
         Assert.Equal("Health", PopUp);
         Do("press YesButton", "look Player 4 0.5 5", "pointer 640 360", "click CustomInputHandler.GetInputMousePosition");
         Assert.True(Active("HealthItem"));
@@ -94,7 +96,8 @@ public class GameTests
         Mission(1);
         Game.inventory.AddPickUpItem(InventoryType.Carbine, 1);
         Game.inventory.AddPickUpItem(InventoryType.Ammo, 20);
-        Do("press InventoryButton", "wait 0.5");
+        // Panel places whose float difference rounds on the way back.
+        Do("move InventoryStart 0.3 -300 0", "move InventoryEnd 600 0 0", "press InventoryButton", "wait 0.5");
         Assert.True(Active("InventoryPanel"));
         Assert.Equal("Ammo :+20", Get<InventoryItem>("AmmoItem").itemDetail.titleText.text);
         Do("press CarbineButton", "wait 0.5");

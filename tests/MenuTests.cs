@@ -38,10 +38,12 @@ public class MenuTests
     public void StoreBrowsing_WrapsRoundBothWays()
     {
         Start();
-        Do("wait 1.2", "press PrevButton");
+        // A centre mark whose float difference from the card's start rounds.
+        Do("move MainPos 0.3 0 0", "wait 1.2", "press PrevButton");
         Assert.Equal(5, Store.currentIndex);
         Do("wait 1.2", "press NextButton");
         Assert.Equal(0, Store.currentIndex);
+        Assert.True(Obj("Card0").transform.localPosition.x > 0.3f);
     }
 
     [Fact]

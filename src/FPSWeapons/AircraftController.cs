@@ -127,9 +127,9 @@ namespace FPSWeapons
                     // deltaTime 0.02 give a fraction of 0.002, which is a 0.2 unit step.
                     transform.position = Vector3.Lerp(transform.position, targetPosition, (Time.deltaTime / Vector3.Distance(transform.position, targetPosition)*metaData.Speed));
                     transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, Time.deltaTime*(metaData.Speed/2));
-                    // Vector3 Equals is an exact comparison. The state only advances once the
-                    // fraction reaches 1 and the lerp lands exactly on the target.
-                    if (transform.position.Equals(targetPosition))
+                    // The state only advances once the fraction reaches 1 and the lerp lands on
+                    // the target, up to float rounding.
+                    if (transform.position == targetPosition)
                         currentState = HeliState.Attack;
                     break;
                 case HeliState.Attack:
@@ -149,7 +149,7 @@ namespace FPSWeapons
                     WingsRotation();
                     transform.position = Vector3.Lerp(transform.position,metaData.endAirbase.transform.position, Time.deltaTime / Vector3.Distance(transform.position, metaData.endAirbase.transform.position) * metaData.Speed);
                     transform.rotation = Quaternion.Slerp(transform.rotation, landRotation, Time.deltaTime);
-                    if (transform.position.Equals(metaData.endAirbase.position))
+                    if (transform.position == metaData.endAirbase.position)
                     {
                         currentState = HeliState.None;
                         gameObject.SetActive(false);

@@ -95,12 +95,12 @@ namespace FPSWeapons
         IEnumerator AnimationLoop()
         {
             // With Speed 5, the animation finishes in 0.2 seconds. Lerp clamps at 1, so the
-            // position lands exactly on endPos and the loop ends.
+            // position lands on endPos and the loop ends.
             lerpTime = lerpTime + (Time.deltaTime * ivAnimation.Speed);
             ivAnimation.Obj.transform.position = Vector3.Lerp(startPos, endPos, lerpTime);
             ivAnimation.Obj.transform.localScale = Vector3.Lerp(startScale, endScale, lerpTime);
             yield return null;
-            if (!ivAnimation.Obj.transform.position.Equals(endPos))
+            if (lerpTime < 1)
             {
                 StopCoroutine(AnimationLoop());
                 StartCoroutine(AnimationLoop());

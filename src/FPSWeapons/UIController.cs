@@ -232,9 +232,9 @@ namespace FPSWeapons
             animTempTime += Time.deltaTime;
             iconImage.transform.position = Vector3.Lerp(startPos, endPos, animTempTime * IconSpeed);
             yield return null;
-            // Exact Vector3 equality; the lerp reaches endPos only once animTempTime * IconSpeed
-            // is 1 or more, because Lerp clamps t.
-            if (!iconImage.transform.position.Equals(endPos))
+            // The lerp reaches endPos once animTempTime * IconSpeed is 1 or more, because Lerp
+            // clamps t.
+            if (animTempTime * IconSpeed < 1)
             {
                 StopCoroutine(AnimateIcon());
                 StartCoroutine(AnimateIcon());

@@ -127,15 +127,11 @@ namespace SelnoRel{
             tempSpeed += Time.fixedDeltaTime* speed;
             weapons[currentIndex].transform.localPosition = Vector3.Lerp(startPos.localPosition, mainPos.localPosition, tempSpeed);
             weapons[previousIndex].transform.localPosition = Vector3.Lerp(mainPos.localPosition, endPos.localPosition, tempSpeed);
-            // Stops only once both cards reach their targets exactly, which happens after
-            // tempSpeed reaches 1 because Lerp clamps.
-            if (weapons[currentIndex].transform.localPosition.Equals(mainPos.localPosition))
+            // Both cards reach their targets once tempSpeed reaches 1, because Lerp clamps.
+            if (tempSpeed >= 1)
             {
-                if (weapons[previousIndex].transform.localPosition.Equals(endPos.localPosition))
-                {
-                    isNextLerp = false;
-                    tempSpeed = 0;
-                }
+                isNextLerp = false;
+                tempSpeed = 0;
             }
         }
 
@@ -146,13 +142,10 @@ namespace SelnoRel{
             // Lerps from the card's current position rather than a fixed start, so it eases toward
             // startPos instead of moving evenly.
             weapons[previousIndex].transform.localPosition = Vector3.Lerp(weapons[previousIndex].transform.localPosition, startPos.localPosition, tempSpeed);
-            if (weapons[currentIndex].transform.localPosition.Equals(mainPos.localPosition))
+            if (tempSpeed >= 1)
             {
-                if (weapons[previousIndex].transform.localPosition.Equals(startPos.localPosition))
-                {
-                    isPrevLerp = false;
-                    tempSpeed = 0;
-                }
+                isPrevLerp = false;
+                tempSpeed = 0;
             }
         }
 
