@@ -32,9 +32,8 @@ public class MenuPlayer : MonoBehaviour
     public void ActiveGun(InventoryType type)
     {
         currentWeapon = type;
-        // StopCoroutine with a fresh iterator does not stop the running one, so rapid calls can
-        // overlap and the later-finishing one sets the final visible weapon.
-        StopCoroutine(ActiveGun());
+        // Stops an equip still waiting, so only the latest one shows its weapon.
+        StopAllCoroutines();
         StartCoroutine(ActiveGun());
     }
 

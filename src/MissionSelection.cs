@@ -89,8 +89,8 @@ public class MissionSelection : MonoBehaviour {
 
     void PlayPopUpAnimation()
     {
-        StopCoroutine(_PlayPopUpAnimation());
-        StartCoroutine(_PlayPopUpAnimation());
+        StopCoroutine("_PlayPopUpAnimation");
+        StartCoroutine("_PlayPopUpAnimation");
     }
 
     IEnumerator _PlayPopUpAnimation()
@@ -110,7 +110,7 @@ public class MissionSelection : MonoBehaviour {
         else
         {
             StopCoroutine("_PlayPopUpAnimation");
-            StartCoroutine(_PlayPopUpAnimation());
+            StartCoroutine("_PlayPopUpAnimation");
         }
     }
 }

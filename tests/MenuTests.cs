@@ -112,6 +112,9 @@ public class MenuTests
         Assert.False(Active("PlayMissionButton"));
         Do("press Mission1Button");
         Assert.True(Obj("MissionPopUp").transform.localScale.x < 1);
+        // The first card's growth stops: the second grows at its own pace.
+        Do("wait 0.2");
+        Assert.True(Obj("MissionPopUp").transform.localScale.x < 0.6f);
         Do("wait 1");
         MissionSelection.MissionPopUp popUp = Get<MissionSelection>("MissionPanel").missionPopUp;
         Assert.Equal("MISSION :1", popUp.titleText.text);

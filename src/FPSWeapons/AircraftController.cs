@@ -85,14 +85,14 @@ namespace FPSWeapons
                     break;
                 case AircraftWeapons.BOMBER:
                     StopCoroutine("BomberController");
-                    StartCoroutine(BomberController());
+                    StartCoroutine("BomberController");
                     break;
                 case AircraftWeapons.ROCKET:
                     break;
                 case AircraftWeapons.Soldiers:
                     print(aircraftWeapon);
                     StopCoroutine("SoldierController");
-                    StartCoroutine(SoldierController());
+                    StartCoroutine("SoldierController");
                     break;
                 default:
                     break;
@@ -163,7 +163,7 @@ namespace FPSWeapons
             if (!currentState.Equals(HeliState.None))
             {
                 StopCoroutine("BomberController");
-                StartCoroutine(BomberController());
+                StartCoroutine("BomberController");
             }
         }
         #endregion
@@ -265,7 +265,7 @@ namespace FPSWeapons
             if (!currentState.Equals(HeliState.None))
             {
                 StopCoroutine("SoldierController");
-                StartCoroutine(SoldierController());
+                StartCoroutine("SoldierController");
             }
         }
 

@@ -89,8 +89,8 @@ namespace FPSWeapons
             }
             lerpTime = 0;
             ivAnimation.Obj.SetActive(true);
-            StopCoroutine(AnimationLoop());
-            StartCoroutine(AnimationLoop());
+            StopCoroutine("AnimationLoop");
+            StartCoroutine("AnimationLoop");
         }
         IEnumerator AnimationLoop()
         {
@@ -102,8 +102,8 @@ namespace FPSWeapons
             yield return null;
             if (lerpTime < 1)
             {
-                StopCoroutine(AnimationLoop());
-                StartCoroutine(AnimationLoop());
+                StopCoroutine("AnimationLoop");
+                StartCoroutine("AnimationLoop");
             }
             else
             {

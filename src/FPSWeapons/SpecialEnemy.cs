@@ -31,8 +31,8 @@ namespace FPSWeapons
             // Resetting the state on every enable lets a reused commando fall again from wherever
             // it was spawned.
             commandoState = CommandoState.Start;
-            StopCoroutine(Commando());
-            StartCoroutine(Commando());
+            StopCoroutine("Commando");
+            StartCoroutine("Commando");
         }
 
         void ExtraCommponents(bool isTrue)
@@ -98,7 +98,7 @@ namespace FPSWeapons
             if (!commandoState.Equals(CommandoState.End))
             {
                 StopCoroutine("Commando");
-                StartCoroutine(Commando());
+                StartCoroutine("Commando");
             }
         }
 

@@ -51,6 +51,7 @@ namespace FPSWeapons
         private float animTempTime;
         private int tempIconIndex;
         private Vector3 tempPosition;
+        private bool isIconAnimating;
         [SerializeField]
         private GameObject weaponIndicator; // Show when no weapon in hand
 
@@ -213,13 +214,16 @@ namespace FPSWeapons
         public void IconAnimation(Vector3 startPos, Vector3 targetPos, int index)
         {
             iconImage.gameObject.SetActive(true);
-            tempIconIndex = currentIconIndex;
+            // A pick while the icon still flies keeps the icon saved before the first one.
+            if (!isIconAnimating)
+                tempIconIndex = currentIconIndex;
+            isIconAnimating = true;
             this.startPos = startPos;
             endPos = targetPos;
             animTempTime = 0;
             ChangeIcon(index);
-            StopCoroutine(AnimateIcon());
-            StartCoroutine(AnimateIcon());
+            StopCoroutine("AnimateIcon");
+            StartCoroutine("AnimateIcon");
         }
 
         /// <summary>
@@ -236,13 +240,14 @@ namespace FPSWeapons
             // clamps t.
             if (animTempTime * IconSpeed < 1)
             {
-                StopCoroutine(AnimateIcon());
-                StartCoroutine(AnimateIcon());
+                StopCoroutine("AnimateIcon");
+                StartCoroutine("AnimateIcon");
             }
             else
             {
                 iconImage.transform.position = tempPosition;
                 ChangeIcon(tempIconIndex);
+                isIconAnimating = false;
                 StopCoroutine(AnimateIcon());
             }
         }

@@ -42,8 +42,8 @@ namespace Generic
         public void Fade()
         {
             fadeImage.gameObject.SetActive(true);
-            StopCoroutine(ScreenFade());
-            StartCoroutine(ScreenFade());
+            StopCoroutine("ScreenFade");
+            StartCoroutine("ScreenFade");
         }
 
         IEnumerator ScreenFade()

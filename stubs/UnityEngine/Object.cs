@@ -5,6 +5,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -133,6 +134,7 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
+        internal string methodName;
         internal object waitingOn;
         internal float resumeAt;
         internal bool done;
@@ -145,14 +147,20 @@ namespace UnityEngine
         public static void print(object message) => Debug.Log(message);
 
         /// <summary>Runs the routine to its first yield at once, as Unity does.</summary>
-        public Coroutine StartCoroutine(IEnumerator routine)
+        public Coroutine StartCoroutine(IEnumerator routine) => StartCoroutine(routine, null);
+
+        /// <summary>Starts the IEnumerator method of that name; only these stop by name.</summary>
+        public Coroutine StartCoroutine(string methodName) => StartCoroutine((IEnumerator)GetType()
+            .GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(this, null), methodName);
+
+        Coroutine StartCoroutine(IEnumerator routine, string methodName)
         {
             if (!gameObject.activeInHierarchy)
             {
                 Debug.Log("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
                 return null;
             }
-            Coroutine c = new Coroutine { owner = this, routine = routine };
+            Coroutine c = new Coroutine { owner = this, routine = routine, methodName = methodName };
             Engine.coroutines.Add(c);
             Engine.Resume(c);
             return c;
@@ -166,13 +174,15 @@ namespace UnityEngine
                     c.done = true;
         }
 
-        /// <summary>
-        /// Unity stops by name only the coroutines started by name; the game starts none that way,
-        /// so there is nothing to stop.
-        /// </summary>
+        /// <summary>Stops only the coroutines started by that name, as Unity does.</summary>
         public void StopCoroutine(string methodName)
         {
+            foreach (Coroutine c in Engine.coroutines)
+                if (c.owner == this && c.methodName == methodName)
+                    c.done = true;
         }
+
+        public void StopAllCoroutines() => Engine.StopCoroutines(this);
     }
 
     public class WaitForSeconds
