@@ -134,7 +134,7 @@ namespace FPSWeapons
                     break;
                 case HeliState.Attack:
                     {
-                        GameObject obj = (GameObject)Instantiate(bombPrefab, bombDropPoint.position, bombDropPoint.localRotation);
+                        GameObject obj = (GameObject)Instantiate(bombPrefab, bombDropPoint.position, bombDropPoint.rotation);
                         Rigidbody hitRig = obj.GetComponent<Rigidbody>();
                         if (hitRig)
                         {

@@ -108,12 +108,14 @@ namespace FPSWeapons
         {
             GameController.Instance.playerController.AddAmmo(itemDetail.ammount);
             itemDetail.ammount = 0;
+            gameObject.SetActive(false);
             GameController.Instance.inventory.PlayAnimation();
         }
         public void ApplyArmourShield()
         {
             GameController.Instance.playerController.SetPlayerShield(itemDetail.ammount);
             itemDetail.ammount = 0;
+            gameObject.SetActive(false);
             GameController.Instance.inventory.PlayAnimation();
         }
     }

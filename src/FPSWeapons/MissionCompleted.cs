@@ -55,8 +55,9 @@ namespace FPSWeapons
         public void OnWatchVideoClick()
         {
             SoundController.Instance.PlaySound(SoundController.SoundType.Click);
-            // The handler unsubscribes itself after any result, so each click gets exactly one
-            // callback.
+            // Subscribes once however often it is clicked; the handler unsubscribes itself after
+            // any result.
+            IntegrationManager.Instance.OnRewardedVideoCallBack -= WatchVideoReward;
             IntegrationManager.Instance.OnRewardedVideoCallBack += WatchVideoReward;
             IntegrationManager.Instance.ShowRewardedVideo(RewardType.Gun,unlockGun.GetHashCode());
         }

@@ -122,9 +122,8 @@ namespace SelnoRel{
 
         public void NextPlayAnimation()
         {
-            // Steps by fixedDeltaTime inside Update, so the slide length is tied to the fixed
-            // timestep rather than frame time.
-            tempSpeed += Time.fixedDeltaTime* speed;
+            // Steps by frame time, so a slide lasts 1 / speed seconds at any frame rate.
+            tempSpeed += Time.deltaTime* speed;
             weapons[currentIndex].transform.localPosition = Vector3.Lerp(startPos.localPosition, mainPos.localPosition, tempSpeed);
             weapons[previousIndex].transform.localPosition = Vector3.Lerp(mainPos.localPosition, endPos.localPosition, tempSpeed);
             // Both cards reach their targets once tempSpeed reaches 1, because Lerp clamps.
@@ -137,7 +136,7 @@ namespace SelnoRel{
 
         public void PrevPlayAnimation()
         {
-            tempSpeed += Time.fixedDeltaTime * speed;
+            tempSpeed += Time.deltaTime * speed;
             weapons[currentIndex].transform.localPosition = Vector3.Lerp(endPos.localPosition, mainPos.localPosition, tempSpeed);
             // Lerps from the card's current position rather than a fixed start, so it eases toward
             // startPos instead of moving evenly.
@@ -213,8 +212,9 @@ namespace SelnoRel{
         public void OnWatchVideoButtonClick()
         {
             SoundController.Instance.PlaySound(SoundController.SoundType.Click);
-            // Subscribes for each click; WatchVideoReward unsubscribes on any result, so one
-            // callback removes one subscription.
+            // Subscribes once however often it is clicked; WatchVideoReward unsubscribes on any
+            // result.
+            IntegrationManager.Instance.OnRewardedVideoCallBack -= WatchVideoReward;
             IntegrationManager.Instance.OnRewardedVideoCallBack += WatchVideoReward;
             IntegrationManager.Instance.ShowRewardedVideo(RewardType.Cash, 100);
         }
