@@ -236,7 +236,7 @@ namespace UnityEngine
             }
         }
 
-        static MethodInfo Method(Type type, string name, bool hasValue)
+        internal static MethodInfo Method(Type type, string name, bool hasValue)
         {
             if (methods.TryGetValue((type, name, hasValue), out MethodInfo found))
                 return found;

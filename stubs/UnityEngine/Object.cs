@@ -5,7 +5,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -150,8 +149,8 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) => StartCoroutine(routine, null);
 
         /// <summary>Starts the IEnumerator method of that name; only these stop by name.</summary>
-        public Coroutine StartCoroutine(string methodName) => StartCoroutine((IEnumerator)GetType()
-            .GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(this, null), methodName);
+        public Coroutine StartCoroutine(string methodName) =>
+            StartCoroutine((IEnumerator)Engine.Method(GetType(), methodName, false).Invoke(this, null), methodName);
 
         Coroutine StartCoroutine(IEnumerator routine, string methodName)
         {
