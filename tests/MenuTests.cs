@@ -106,7 +106,8 @@ public class MenuTests
     public void MissionCards_OpenThePopUp_WhichGrowsFromTheCard()
     {
         Start();
-        Do("press PlayButton", "press Mission2Button");
+        // A pop-up place and a card place whose float difference rounds.
+        Do("move MissionPopUp 0.3 0 0", "press PlayButton", "move Mission1 100 0 0", "press Mission2Button");
         Assert.Equal("Locked", Get<MissionDetail>("Mission2").titleText.text);
         Assert.Equal("LOCKED", Get<MissionSelection>("MissionPanel").missionPopUp.titleText.text);
         Assert.False(Active("PlayMissionButton"));
@@ -123,6 +124,9 @@ public class MenuTests
         Assert.EndsWith(" sec", popUp.timeText.text);
         Assert.Equal("Mission1", popUp.bgImage.sprite.name);
         Assert.True(popUp.PopUp.transform.localScale == Vector3.one && popUp.PopUp.transform.position == popUp.endPosition);
+        // The growth has ended, so it no longer holds the pop-up in place.
+        Do("move MissionPopUp 5 5 0", "wait 0.1");
+        Assert.True(popUp.PopUp.transform.position == new Vector3(5, 5, 0));
     }
 
     [Fact]
