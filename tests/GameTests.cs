@@ -74,7 +74,8 @@ public class GameTests
         Do("wait 1.6");
         Assert.Equal("PistolIcon", Icon);
         Assert.Equal("Health", PopUp);
-        Do("press YesButton", "look Player 4 0.5 5", "pointer 640 360", "click CustomInputHandler.GetInputMousePosition");
+        // Walking onto the pickup just after tapping it picks nothing more.
+        Do("press YesButton", "look Player 4 0.5 5", "pointer 640 360", "click CustomInputHandler.GetInputMousePosition", "move Player 4 1 5");
         Assert.True(Active("HealthItem"));
         Assert.Equal("Health :+50", Get<InventoryItem>("HealthItem").itemDetail.titleText.text);
         Do("wait 1.6");

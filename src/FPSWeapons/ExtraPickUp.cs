@@ -43,6 +43,10 @@ namespace FPSWeapons
 
         public void Picked()
         {
+            // A picker disables only the collider it touched; both go off so the other one cannot
+            // pick the shrinking pickup a second time.
+            collier.enabled = false;
+            collider2.enabled = false;
             GameController.Instance.inventory.AddPickUpItem(currentPickUp.type, currentPickUp.ammount);
             // The enum's hash code is its integer value, which is used as the icon index.
             GameController.Instance.uiController.IconAnimation(new Vector3(Screen.width / 2,Screen.height / 2,0),GameController.Instance.inventory.ivAnimation.startPos.position,currentPickUp.type.GetHashCode());
