@@ -24,8 +24,8 @@ namespace FPSWeapons
         public List<PickUp> pickups;
         public GameObject particle;
         float tempTime;
-        BoxCollider collier;
-        CapsuleCollider collider2;
+        BoxCollider boxCollider;
+        CapsuleCollider capsuleCollider;
         public void ShowPickUp(InventoryType _type)
         {
             ResetObject();
@@ -45,8 +45,8 @@ namespace FPSWeapons
         {
             // A picker disables only the collider it touched; both go off so the other one cannot
             // pick the shrinking pickup a second time.
-            collier.enabled = false;
-            collider2.enabled = false;
+            boxCollider.enabled = false;
+            capsuleCollider.enabled = false;
             GameController.Instance.inventory.AddPickUpItem(currentPickUp.type, currentPickUp.ammount);
             // The enum's hash code is its integer value, which is used as the icon index.
             GameController.Instance.uiController.IconAnimation(new Vector3(Screen.width / 2,Screen.height / 2,0),GameController.Instance.inventory.ivAnimation.startPos.position,currentPickUp.type.GetHashCode());
@@ -113,13 +113,13 @@ namespace FPSWeapons
             gameObject.SetActive(true);
             // Detached from its parent so the pickup does not move with whatever spawned it.
             transform.parent = null;
-            if (!collier)
-                collier = gameObject.GetComponent<BoxCollider>();
-            if (!collider2)
-                collider2 = gameObject.GetComponent<CapsuleCollider>();
+            if (!boxCollider)
+                boxCollider = gameObject.GetComponent<BoxCollider>();
+            if (!capsuleCollider)
+                capsuleCollider = gameObject.GetComponent<CapsuleCollider>();
             // Both a BoxCollider and a CapsuleCollider must be present on the object.
-            collier.enabled = true;
-            collider2.enabled = true;
+            boxCollider.enabled = true;
+            capsuleCollider.enabled = true;
             transform.localScale = Vector3.one;
         }
 
