@@ -27,7 +27,7 @@ public class LevelScroller : MonoBehaviour
 
         else if (index - CurrentIndex >= 0 && index - CurrentIndex < ContentList.Length)
         {
-            LeanTween.move(transform, MoveLeft[(index - CurrentIndex)], .25f);
+            LeanTween.move(transform, MoveLeft[index - CurrentIndex], .25f);
             if (index - CurrentIndex == 0)
                 ScaleRect(transform, Scale1);
 
@@ -53,7 +53,7 @@ public class LevelScroller : MonoBehaviour
             Debug.Log("Right = " + CurrentIndex);
         }
 
-        for (int i = (ContentList.Length - 1); i >= 0; i--)
+        for (int i = ContentList.Length - 1; i >= 0; i--)
         {
             Scroller(ContentList[i], i);
         }
@@ -68,7 +68,7 @@ public class LevelScroller : MonoBehaviour
             Debug.Log("Left = " + CurrentIndex);
 
         }
-        for (int i = (0); i < ContentList.Length; i++)
+        for (int i = 0; i < ContentList.Length; i++)
         {
             Scroller(ContentList[i], i);
         }

@@ -32,7 +32,7 @@ namespace FPSWeapons
             public Vector3 rotation;
             public string name = "wing";
         }
-        public List<AircraftController.Wings> wing;
+        public List<Wings> wing;
         public Transform bombDropPoint;
 
         Quaternion landRotation;
@@ -134,7 +134,7 @@ namespace FPSWeapons
                     break;
                 case HeliState.Attack:
                     {
-                        GameObject obj = (GameObject)Instantiate(bombPrefab, bombDropPoint.position, bombDropPoint.rotation);
+                        GameObject obj = Instantiate(bombPrefab, bombDropPoint.position, bombDropPoint.rotation);
                         Rigidbody hitRig = obj.GetComponent<Rigidbody>();
                         if (hitRig)
                         {

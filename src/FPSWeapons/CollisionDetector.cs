@@ -24,7 +24,7 @@ namespace FPSWeapons
             if (col.gameObject != null)
             {
                 col.enabled = false;
-                CollisionAction(col.GetComponent<Collider>());
+                CollisionAction(col);
             }
         }
 

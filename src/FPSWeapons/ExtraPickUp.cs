@@ -33,7 +33,7 @@ namespace FPSWeapons
             // matching model is turned on.
             for (int i = 0; i < pickups.Count; i++)
             {
-                if (pickups[i].type.Equals(_type) && (bool)pickups[i].pickupObject)
+                if (pickups[i].type.Equals(_type) && pickups[i].pickupObject)
                 {
                     currentPickUp = pickups[i];
                     pickups[i].pickupObject.SetActive(true);
@@ -103,7 +103,7 @@ namespace FPSWeapons
             {
                 currentPickUp.pickupObject.SetActive(false);
                 // Reparenting to the pool manager returns the object to the pool.
-                transform.SetParent(PoolingManager.Instance.gameObject.transform);
+                transform.SetParent(PoolingManager.Instance.transform);
                 gameObject.SetActive(false);
                 StopCoroutine(Scale());
             }

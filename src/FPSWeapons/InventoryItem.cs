@@ -82,7 +82,7 @@ namespace FPSWeapons
         }
         public void UpdateAmmount()
         {
-            if ((bool)itemDetail.titleText)
+            if (itemDetail.titleText)
             {
                 string msg = string.Empty;
                 if (itemDetail.type.Equals(InventoryType.Ammo))
@@ -99,7 +99,7 @@ namespace FPSWeapons
                     msg = "Shield Time :" + itemDetail.ammount.ToString("00");
                 }
                 else
-                    msg = itemDetail.type.ToString() + string.Empty;
+                    msg = itemDetail.type.ToString();
                 itemDetail.titleText.text = msg;
             }
         }

@@ -70,7 +70,7 @@ namespace FPSWeapons
         {
             // Toggles the panel icon. If the inventory is visible, the icon shrinks back to
             // startPos and hides. Otherwise it grows out to endPos and stays shown.
-            if (this.gameObject.activeInHierarchy)
+            if (gameObject.activeInHierarchy)
             {
 
                 startPos = ivAnimation.endPos.position;

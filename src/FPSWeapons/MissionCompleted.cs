@@ -45,7 +45,7 @@ namespace FPSWeapons
             unlockGunText.text = unlockGun.ToString();
             // Real time is used because timeScale gets set to 0 here. For example, 3725 seconds
             // displays as 01:02:05.
-            float missionTime = (Time.realtimeSinceStartup - GameController.Instance.gameStartTime);
+            float missionTime = Time.realtimeSinceStartup - GameController.Instance.gameStartTime;
             System.TimeSpan tempTime = System.TimeSpan.FromSeconds(missionTime);
             missionTimeText.text = string.Format(
      			    "{0:D2}:{1:D2}:{2:D2}", tempTime.Hours, tempTime.Minutes, tempTime.Seconds);

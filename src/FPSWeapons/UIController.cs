@@ -343,7 +343,7 @@ namespace FPSWeapons
                 maxShieldTime = time;
                 isShieldON = true;
                 currentTime = 0;
-                shieldTime.gameObject.transform.parent.gameObject.SetActive(true);
+                shieldTime.transform.parent.gameObject.SetActive(true);
                 StopCoroutine(ShieldTime());
                 StartCoroutine(ShieldTime());
             }
@@ -365,7 +365,7 @@ namespace FPSWeapons
             {
                 isShieldON = false;
                 GameController.Instance.playerController.damageType = playercontroller.DamageType.Normal;
-                shieldTime.gameObject.transform.parent.gameObject.SetActive(false);
+                shieldTime.transform.parent.gameObject.SetActive(false);
                 StopCoroutine(ShieldTime());
             }
         }
@@ -400,7 +400,7 @@ namespace FPSWeapons
         }
         public GameObject getCustomPopUp()
         {
-            return customPopup.mainObj.gameObject;
+            return customPopup.mainObj;
         }
     }
 }

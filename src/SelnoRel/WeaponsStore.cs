@@ -156,7 +156,7 @@ namespace SelnoRel{
             {
                 // SetTotalCash takes a change, so a negative price deducts it.
                 MainMenuController.Instance.SetTotalCash(-weapons[currentIndex].price);
-                IntegrationManager.Instance.SetEventWithParam("Weapon Store", new System.Collections.Generic.Dictionary<string, object>() { { "Buy From Cash :", weapons[currentIndex].price } });
+                IntegrationManager.Instance.SetEventWithParam("Weapon Store", new Dictionary<string, object>() { { "Buy From Cash :", weapons[currentIndex].price } });
                 weapons[currentIndex].Purchased();
                 SetBuyAndSelectButton();
             }
@@ -164,7 +164,7 @@ namespace SelnoRel{
             {
                 MainMenuController.Instance.SetTotalGold(-weapons[currentIndex].goldPrice);
                 weapons[currentIndex].Purchased();
-                IntegrationManager.Instance.SetEventWithParam("Weapon Store", new System.Collections.Generic.Dictionary<string, object>() { { "Buy From Gold :", weapons[currentIndex].goldPrice } });
+                IntegrationManager.Instance.SetEventWithParam("Weapon Store", new Dictionary<string, object>() { { "Buy From Gold :", weapons[currentIndex].goldPrice } });
                 SetBuyAndSelectButton();
             }
             else
@@ -232,7 +232,7 @@ namespace SelnoRel{
                 {
                     MainMenuController.Instance.SetTotalCash(ammount);
                 }
-                IntegrationManager.Instance.SetEventWithParam("watch Video", new System.Collections.Generic.Dictionary<string, object>{{type.ToString(),ammount}});
+                IntegrationManager.Instance.SetEventWithParam("watch Video", new Dictionary<string, object>{{type.ToString(),ammount}});
             }
             // Unsubscribes even when the video was not completed, so a later click must subscribe
             // again.
