@@ -29,16 +29,16 @@ namespace FPSWeapons
                 unlockedMission++;
                 PlayerPrefs.SetInt("UnlockedMission", unlockedMission);
             }
-            int temp = GameController.Instance.currentMissionHandler.getTotalEnemiesKilled();
+            int killed = GameController.Instance.currentMissionHandler.getTotalEnemiesKilled();
             float health = GameController.Instance.playerController.getHealth();
             // Cash is kills times health with the fraction dropped. For example, 4 kills at 75.6
             // health gives 4 * 75 = 300 cash and 4 gold.
-            int c = temp * (int)health;
-            int g = temp;
-            GameController.Instance.uiController.SetTotalCash(c);
-            GameController.Instance.uiController.SetTotalGold(g);
-            goldText.text = g.ToString();
-            cashText.text = c.ToString();
+            int cash = killed * (int)health;
+            int gold = killed;
+            GameController.Instance.uiController.SetTotalCash(cash);
+            GameController.Instance.uiController.SetTotalGold(gold);
+            goldText.text = gold.ToString();
+            cashText.text = cash.ToString();
             // The gun offered to unlock is the InventoryType value two above the current mission
             // number. Mission 1 offers value 3.
             unlockGun = (InventoryType)(currentMission + 2);
