@@ -35,7 +35,7 @@ namespace FPSWeapons
             StartCoroutine("Commando");
         }
 
-        void ExtraCommponents(bool isTrue)
+        void ExtraComponents(bool isTrue)
         {
              metaData.agent.enabled = isTrue;
              metaData.health.enabled = isTrue;
@@ -51,7 +51,7 @@ namespace FPSWeapons
                     {
                         // Turns off navigation, health and AI while falling, so the agent cannot
                         // snap to the navmesh in mid-air.
-                        ExtraCommponents(false);
+                        ExtraComponents(false);
                         metaData.anim.SetLayerWeight(metaData.animatorLayerIndex, 1);
                         metaData.anim.SetBool("IsGrounded", false);
                         commandoState = CommandoState.Fall;
@@ -79,7 +79,7 @@ namespace FPSWeapons
                 case CommandoState.Land:
                     {
                         metaData.anim.SetBool("IsGrounded", true);
-                        ExtraCommponents(true);
+                        ExtraComponents(true);
                         // The 0.2 second wait keeps the fall layer weighted while the grounded
                         // transition starts.
                         yield return new WaitForSeconds(0.2f);
